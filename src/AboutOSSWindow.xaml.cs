@@ -10,9 +10,7 @@ namespace pelbeTo
         public AboutOSSWindow()
         {
             this.InitializeComponent();
-            // The file path is relative to the current working directory, not the executable's
-            // folder.
-            this._RTFBox.Selection.Load(new StreamReader("OSL.rtf").BaseStream, System.Windows.DataFormats.Rtf);
+            this._RTFBox.Selection.Load(new StreamReader(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "OSL.rtf")).BaseStream, System.Windows.DataFormats.Rtf);
         }
     }
 }

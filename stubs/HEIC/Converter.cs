@@ -46,7 +46,8 @@ namespace HEIC
 			{
 				if (!keepEXIF)
 					image.RemoveProfile("exif");
-				image.Quality = quality;
+				if (format == OutputFormat.JPEG)
+					image.Quality = quality;
 				image.Write(outputPath, format == OutputFormat.PNG ? MagickFormat.Png : MagickFormat.Jpeg);
 			}
 		}

@@ -315,8 +315,11 @@ namespace pelbeTo
 					{
 						// Folders are searched recursively and take every file whatever its
 						// extension. A file that HEICFile rejects does not stop the scan but sets
-						// the warning flag.
-						foreach (var subpath in Directory.GetFiles(path, "*", SearchOption.AllDirectories))
+						// the warning flag, and so does a folder that can't be searched.
+						string[] subpaths;
+						try { subpaths = Directory.GetFiles(path, "*", SearchOption.AllDirectories); }
+						catch { error = true; continue; }
+						foreach (var subpath in subpaths)
 						{
 							try { files.Add(new HEICFile(subpath)); }
 							catch { error = true; }

@@ -1,7 +1,5 @@
 using System.IO;
 using System.Windows;
-using System.Windows.Controls;
-using System.Runtime.Remoting.Messaging;
 
 namespace pelbeTo
 {

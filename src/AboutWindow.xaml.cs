@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Windows;
-using System.Windows.Controls;
 using System.Diagnostics;
 
 namespace pelbeTo

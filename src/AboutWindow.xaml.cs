@@ -12,7 +12,7 @@ namespace pelbeTo
             Version appVersion = Assembly.GetEntryAssembly().GetName().Version;
             this.Version = appVersion.Major + "." + appVersion.Minor + "." + appVersion.Build;
             // The year comes from the system clock when the window opens, not from the build.
-            this.Copyright = string.Concat(new object[] { "Copyright © ", DateTime.Now.ToString("yyyy"), ", PrivaZa. All Rights Reserved" });
+            this.Copyright = "Copyright © " + DateTime.Now.ToString("yyyy") + ", PrivaZa. All Rights Reserved";
             this.InitializeComponent();
         }
         static DependencyProperty VersionProperty = DependencyProperty.Register("Version", typeof(string), typeof(AboutWindow), new PropertyMetadata(""));

@@ -345,11 +345,7 @@ namespace pelbeTo
 						Files.Add(file);
 					if (error)
 					{
-						var alert = new Alert("Warning", "Some files were not recognized as valid HEIC files.", "OK", null);
-						alert.Show(this, (result) =>
-						{
-
-						});
+						new Alert("Warning", "Some files were not recognized as valid HEIC files.", "OK", null).Show(this, null);
 					}
 				});
 			}).Start();
